@@ -80,7 +80,7 @@ public class PlayerController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Gives two seconds of immunity, but nothing in these files starts it.
+	/// Gives two seconds of immunity, started when a life is taken.
 	/// </summary>
 	IEnumerator invulnerable()
     {
@@ -149,13 +149,14 @@ public class PlayerController : MonoBehaviour {
             m_RigidBody.MovePosition(new Vector2(Random.Range(-3f, 3f), 3f));
             m_RigidBody.velocity = new Vector2(0f, 0f);
 
-			// A hit at zero lives ends the match, and a hit while invulnerable also ends it.
+			// A hit at zero lives ends the match, and a hit while invulnerable costs nothing.
 			if(m_lives > 0 && !isInvulnerable)
 			{
 				m_lives = m_lives - 1;
 				SetLivesText();
+				StartCoroutine(invulnerable());
 			}
-			else
+			else if(!isInvulnerable)
 			{
 				if(transform.name == "Player1"){
 					SceneManager.LoadScene("P2Win");

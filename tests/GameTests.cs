@@ -161,6 +161,22 @@ public class GameTests {
     }
 
     [Fact]
+    public void AHitWithinTwoSecondsOfALostLifeCostsNothing()
+    {
+        GameObject player = Level(true);
+        Text lives = GameObject.Find("P1Lives").GetComponent<Text>();
+        Fall(player);
+        Game.Wait(1.5f);
+        Fall(player);
+        Assert.Equal("Lives: 2", lives.text);
+        Assert.Equal("Level01", SceneManager.activeSceneName);
+
+        Game.Wait(0.5f);
+        Fall(player);
+        Assert.Equal("Lives: 1", lives.text);
+    }
+
+    [Fact]
     public void LosingTheLastLifeLoadsTheOtherPlayersWin()
     {
         foreach ((string player, string win) in new[] { ("Player1", "P2Win"), ("Player2", "P1Win") })
