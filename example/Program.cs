@@ -29,7 +29,7 @@ while ((line = Console.ReadLine()) != null)
             Console.WriteLine(Game.Status());
             break;
         default:
-            Console.WriteLine($"cannot read \"{line}\": it takes click LoadGame|Restart, press KEY, release KEY (W, A, S, D, UpArrow, ...) or wait SECONDS");
+            Console.WriteLine($"cannot do \"{line}\": it takes click LoadGame|Restart (on a menu), press KEY, release KEY (W, A, S, D, UpArrow, ...) or wait SECONDS");
             break;
     }
 }
