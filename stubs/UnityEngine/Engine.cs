@@ -59,9 +59,10 @@ public static class Engine
 
     internal static void Schedule(Object owner, float delay, Func<float?> run) => tasks.Add(new Task { owner = owner, due = Time.time + delay, run = run });
 
-    internal static void Awake(List<GameObject> objects)
+    // Runs Awake on the objects made since the live list held that many.
+    internal static void Awake(int liveBefore)
     {
-        foreach (MonoBehaviour behaviour in objects.SelectMany(g => g.components).OfType<MonoBehaviour>().ToList())
+        foreach (MonoBehaviour behaviour in GameObject.live.Skip(liveBefore).SelectMany(g => g.components).OfType<MonoBehaviour>().ToList())
         {
             Call(behaviour, "Awake");
         }

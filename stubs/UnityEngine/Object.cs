@@ -52,7 +52,7 @@ public class Object {
         GameObject clone = Clone(source, null);
         clone.name = source.name + "(Clone)";
         clone.transform.position = position;
-        Engine.Awake(GameObject.live.Skip(before).ToList());
+        Engine.Awake(before);
         return original is GameObject ? clone as T : clone.components[source.components.IndexOf(original as Component)] as T;
     }
 

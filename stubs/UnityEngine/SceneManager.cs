@@ -39,7 +39,7 @@ public static class SceneManager
         pending = null;
         int before = GameObject.live.Count;
         scenes[activeSceneName]();
-        Engine.Awake(GameObject.live.Skip(before).ToList());
+        Engine.Awake(before);
     }
 
     static void Unload()
