@@ -37,17 +37,11 @@ public class PlatformMovement : MonoBehaviour
     }
 
     /// <summary>
-    /// Each pass multiplies by -1.03, so the final sign depends on how many tagged platforms exist,
-    /// and the size grows by 3% per multiply, e.g. 0.03 times 1.03 cubed after three multiplies.
+    /// Reverses the direction and makes the platform 3% faster at each pass.
     /// </summary>
     void ChangeDirection() {
         GameObject[] platforms = GameObject.FindGameObjectsWithTag("Platform");
         print(platforms.Length);
-        for (int i = 0; i < platforms.Length; i++)
-        {
-            moveSpeed *= -1.03f;
-        }
-
         moveSpeed *= -1.03f;
     }
 }

@@ -219,4 +219,16 @@ public class GameTests {
         Game.Wait(0.02f);
         Assert.True(platform == null);
     }
+
+    [Fact]
+    public void ARisingPlatformTurnsBackAfterTenSeconds()
+    {
+        Level();
+        Object.Destroy(PlatformGen.PGen);
+        Transform platform = GameObject.FindGameObjectsWithTag("Platform").Single().transform;
+        Game.Wait(10.1f);
+        float y = platform.position.y;
+        Game.Wait(0.1f);
+        Assert.True(platform.position.y < y);
+    }
 }
