@@ -1,12 +1,11 @@
 using UnityEngine;
 
 /// <summary>
-/// The key table is static, so every instance shares it and the last constructor call decides its
-/// contents.
+/// Each manager holds its own key table, set for the player name it is built with.
 /// </summary>
 public class GameInputManager {
 
-    static KeyCode[] keys = new KeyCode[4];
+    KeyCode[] keys = new KeyCode[4];
 
     public GameInputManager(string playerName)
     {

@@ -129,7 +129,7 @@ public class PlayerMovement : MonoBehaviour {
 	}
 
     void SetControls() {
-        // A new manager is built so the shared key table is set for this player's name before it
+        // A new manager is built so the key table is set for this player's name before it
         // is shuffled.
         inputGenerator = new GameInputManager(gameObject.name);
         controls = inputGenerator.getRandomKeys();
