@@ -26,8 +26,9 @@ public class PlatformGen : MonoBehaviour {
         }
         else if (PGen != this)
         {
-            // Removes only the component of the existing instance, and this new one keeps running.
+            // Removes only the component of the existing instance, and this new one becomes PGen.
             Destroy(PGen);
+            PGen = this;
         }
 
         prefabList.Add((GameObject)Resources.Load("Platform1"));
