@@ -84,7 +84,8 @@ public class PlayerMovement : MonoBehaviour {
 
     void Update () 
 	{
-        // While frozen, key releases are missed, so a held move can carry on after the freeze.
+        // While frozen, only the release of a direction key is read, so a walk still stops when
+        // its key is let go.
         if (!transform.GetComponent<PlayerController>().isFrozen)
         {
             if (Input.GetKeyDown(controls[0]))
@@ -118,6 +119,10 @@ public class PlayerMovement : MonoBehaviour {
                 Shoot();
             }
         }
+        else if (Input.GetKeyUp(controls[0]) || Input.GetKeyUp(controls[1]))
+        {
+            move = 0;
+        }
     }
 	
 	void FixedUpdate ()
@@ -133,6 +138,8 @@ public class PlayerMovement : MonoBehaviour {
         // is shuffled.
         inputGenerator = new GameInputManager(gameObject.name);
         controls = inputGenerator.getRandomKeys();
+        // A held key's release would be missed once the keys change.
+        move = 0;
 
         StartCoroutine(ControlSwitchMessage());
     }
