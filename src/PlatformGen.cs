@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class PlatformGen : MonoBehaviour {
 
-    int platformSpawnPoints;
+    int spawnPosX;
     public float spawnSide;
     public float SpawnPosY;
     public static PlatformGen PGen;
@@ -53,10 +53,10 @@ public class PlatformGen : MonoBehaviour {
 
     void spawnPlatform() {
         // The upper bound is excluded, so x is between -5 and 4.
-        platformSpawnPoints = Random.Range(-5, 5);
+        spawnPosX = Random.Range(-5, 5);
         int index = Random.Range(0, prefabList.Count);
         platform = (GameObject)Resources.Load(prefabList[index].name);
-        Instantiate(platform, new Vector3(platformSpawnPoints, SpawnPosY, 0), Quaternion.identity);
+        Instantiate(platform, new Vector3(spawnPosX, SpawnPosY, 0), Quaternion.identity);
         StartSpawn();
     }
 

@@ -9,7 +9,7 @@ public class PlatformSpawn : MonoBehaviour {
 	public enum Direction {Up, Down};
     public Direction dir;
     public float speed;
-    int platformSpawnPoints;
+    int spawnPosX;
     public float SpawnPosY;
     float spawnTime = 4f;
 
@@ -45,13 +45,13 @@ public class PlatformSpawn : MonoBehaviour {
 
     void SpawnPlatform() {
         // The integer Range excludes the upper bound, so x is between -6 and 5.
-        platformSpawnPoints = Random.Range(-6, 6);
+        spawnPosX = Random.Range(-6, 6);
         int index = Random.Range(0, prefabList.Count);
         platform = (GameObject)Resources.Load(prefabList[index].name);
 
         // This writes to the loaded prefab asset, and every later instance copies the value.
         platform.GetComponent<Platforms>().speed = speed;
-        Instantiate(platform, new Vector3(platformSpawnPoints, SpawnPosY, 0), Quaternion.identity);
+        Instantiate(platform, new Vector3(spawnPosX, SpawnPosY, 0), Quaternion.identity);
         // Each spawn schedules the next one, keeping a steady chain of spawns.
         StartSpawn();
     }

@@ -58,13 +58,13 @@ public class PlayerController : MonoBehaviour {
         m_Deadly = false;
 
         // The player is grounded if an overlap box at the groundcheck position hits anything designated as ground
-        Collider2D colliders = Physics2D.OverlapBox(m_GroundCheck.position, new Vector2(1, 1), 0, m_WhatIsGround);
-        if (colliders != null && colliders.gameObject != gameObject)
+        Collider2D groundBelow = Physics2D.OverlapBox(m_GroundCheck.position, new Vector2(1, 1), 0, m_WhatIsGround);
+        if (groundBelow != null && groundBelow.gameObject != gameObject)
         {
             m_Grounded = true;
             // Parenting to the platform underfoot lets the player ride along with it, and leaving
             // the ground clears the parent.
-            transform.parent = colliders.transform;
+            transform.parent = groundBelow.transform;
         } 
         else {
             transform.parent = null;
