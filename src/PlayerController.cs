@@ -116,8 +116,7 @@ public class PlayerController : MonoBehaviour {
     {
 		// Horizontal speed is set directly and the vertical speed is kept, so gravity and jumps
 		// still apply.
-		Vector2 velocity = new Vector2 (move * 10, m_RigidBody.velocity.y);
-        m_RigidBody.velocity = velocity;
+        m_RigidBody.velocity = new Vector2 (move * 10, m_RigidBody.velocity.y);
 
         // If the input is moving the player right and the player is facing left...
         if (move > 0 && !m_FacingRight)

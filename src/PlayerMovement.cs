@@ -181,7 +181,7 @@ public class PlayerMovement : MonoBehaviour {
 
         Vector2 firePointPosition = new Vector2(firePoint.position.x, firePoint.position.y);
         Vector2 endPointPosition = new Vector2(endPoint.position.x, endPoint.position.y);
-        RaycastHit2D hit = Physics2D.Raycast(firePointPosition, endPointPosition - firePointPosition, 100, snowballHitable);
+        Physics2D.Raycast(firePointPosition, endPointPosition - firePointPosition, 100, snowballHitable);
 
         if (Time.time >= timeToSpawnEffect)
         {
@@ -197,6 +197,6 @@ public class PlayerMovement : MonoBehaviour {
         // and owner.
         snowBallPrefab.GetComponent<MoveSnowball>().direction = snowballDir;
         snowBallPrefab.GetComponent<MoveSnowball>().owner = transform.name;
-        Transform clone = Instantiate(snowBallPrefab, firePoint.position, firePoint.rotation);
+        Instantiate(snowBallPrefab, firePoint.position, firePoint.rotation);
     }
 }
